@@ -297,7 +297,7 @@ namespace Common.SettingsUi.ViewModels
             switch (args.PropertyName)
             {
                 case nameof(IAccessManager.AvailableAccessLevels):
-                    OnPropertyChanged(nameof(AccessLevel));
+                    OnPropertyChanged(nameof(AccessLevels));
                     break;
                 case nameof(IAccessManager.CanEditAccessLevels):
                     OnPropertyChanged(nameof(ShowAccessLevel));

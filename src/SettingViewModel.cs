@@ -58,10 +58,10 @@ namespace Common.SettingsUi.ViewModels
         }
 
         /// <summary>
-        /// Hides the base Value, so the null-string mapping only applies when accessed through this
-        /// type.
+        /// Overrides the base Value, so the null-string mapping also applies through the base type
+        /// and in FormattedValue.
         /// </summary>
-        public new object Value
+        public override object Value
         {
             get
             {
