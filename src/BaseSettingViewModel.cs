@@ -110,12 +110,13 @@ namespace Common.SettingsUi.ViewModels
 
             // Exclusions apply only when the values ended up as an IList<object>; the enum branch
             // builds a List<object> so it qualifies, while other sources depend on what their
-            // attribute returns. Removal mutates that list in place.
+            // attribute returns. Removal works on a copy, so the source list stays whole.
             if (m_availableValues is IList<object> availableValuesList)
             {
                 ExcludedValuesAttribute excludedValuesAttribute = m_propertyInfo.GetCustomAttribute<ExcludedValuesAttribute>();
                 if (excludedValuesAttribute != null)
                 {
+                    m_availableValues = availableValuesList = new List<object>(availableValuesList);
                     IList<object> excludedValues = excludedValuesAttribute.GetValues(m_settings);
                     if (excludedValues != null)
                         foreach (object value in excludedValues)
@@ -426,10 +427,10 @@ namespace Common.SettingsUi.ViewModels
                 if (value == Value)
                     return;
 
-                // Setting null on a non-nullable DateTime property leaves null in place, and
-                // SetValue on such a property assigns default(DateTime).
+                // Null on a non-nullable DateTime property keeps the stored date, since SetValue on
+                // such a property would assign default(DateTime).
                 if (!value.HasValue && m_propertyInfo.PropertyType == typeof(DateTime))
-                    value = null;
+                    return;
 
                 m_propertyInfo.SetValue(m_settings, value, null);
             }

@@ -106,6 +106,7 @@ namespace Common.SettingsUi.ViewModels
             if (m_propertyInfo.IsDefined(typeof(AvailableValuesListAttribute), true))
             {
                 m_availableValues = new ObservableCollection<object>();
+                if (nullString != null) m_availableValues.Add(nullString);
                 AvailableValuesListAttribute availableValuesListAttribute = m_propertyInfo.GetCustomAttribute<AvailableValuesListAttribute>(true);
                 foreach (T val in availableValuesListAttribute.GetValues(propertySource))
                     m_availableValues.Add(val);

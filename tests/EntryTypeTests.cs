@@ -22,6 +22,12 @@ namespace Common.SettingsUi.Tests
             Assert.Equal(new DateTime(2021, 5, 1), m_settings.When);
             Assert.Equal(new DateTime(2020, 1, 31), entry.Min);
             Assert.Null(entry.Max);
+
+            // Clearing a date that cannot be null keeps the stored date.
+            var since = new DateTimeSettingViewModel(Property(nameof(TestSettings.Since)), m_settings, true);
+            since.Value = new DateTime(2021, 5, 1);
+            since.Value = null;
+            Assert.Equal(new DateTime(2021, 5, 1), m_settings.Since);
             Assert.Throws<ArgumentException>(() => new DateTimeSettingViewModel(Property(nameof(TestSettings.Plain)), m_settings, true));
         }
 

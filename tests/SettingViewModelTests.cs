@@ -50,11 +50,12 @@ namespace Common.SettingsUi.Tests
         }
 
         [Fact]
-        public void Choices_come_from_the_named_property_and_follow_it()
+        public void Choices_come_from_the_named_property_less_exclusions_and_follow_it()
         {
-            m_settings.Choices = new List<object> { "a" };
+            m_settings.Choices = new List<object> { "a", "x" };
             SettingViewModel entry = Entry(nameof(TestSettings.Chosen));
             Assert.Equal(new object[] { "a" }, entry.AvailableValues);
+            Assert.Equal(new object[] { "a", "x" }, m_settings.Choices);
             List<string> raised = Events.Raised(entry);
 
             m_settings.Choices = new List<object> { "b", "c" };

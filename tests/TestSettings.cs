@@ -42,7 +42,7 @@ namespace Common.SettingsUi.Tests
 
         public string Plain { get => Get<string>(); set => Set(value); }
 
-        [AvailableValuesProperty(nameof(Choices))]
+        [AvailableValuesProperty(nameof(Choices)), ExcludedValues("x")]
         public string Chosen { get => Get<string>(); set => Set(value); }
 
         public List<object> Choices { get => Get<List<object>>(); set => Set(value); }
@@ -67,6 +67,8 @@ namespace Common.SettingsUi.Tests
 
         [DateTimeValues("2020-01-31")]
         public DateTime? When { get => Get<DateTime?>(); set => Set(value); }
+
+        public DateTime Since { get => Get<DateTime>(); set => Set(value); }
 
         [AvailableValuesRange(0, 100, 5)]
         public int? Percent { get => Get<int?>(); set => Set(value); }

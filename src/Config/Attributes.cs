@@ -37,7 +37,7 @@ namespace Common.Config.Attributes
         }
 
         /// <summary>
-        /// A new list on each call, since callers remove excluded values from it.
+        /// A new list on each call.
         /// </summary>
         public List<object> GetValues(ISettings settings) => new List<object>(m_values);
     }
