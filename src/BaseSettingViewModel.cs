@@ -218,10 +218,10 @@ namespace Common.SettingsUi.ViewModels
             {
                 foreach (ResourceManager cultureResourceManager in resourceManagers)
                 {
-                    string overridedName = cultureResourceManager.GetString(name);
-                    if (!string.IsNullOrEmpty(overridedName))
+                    string localizedName = cultureResourceManager.GetString(name);
+                    if (!string.IsNullOrEmpty(localizedName))
                     {
-                        name = overridedName;
+                        name = localizedName;
                         return true;
                     }
                 }
@@ -275,14 +275,14 @@ namespace Common.SettingsUi.ViewModels
         /// ValuePropertyName lets subclasses that expose a differently named value still be
         /// notified when the underlying property changes.
         /// </summary>
-        private void OnSettingsPropertyChanged(object sender, PropertyChangedEventArgs agrs)
+        private void OnSettingsPropertyChanged(object sender, PropertyChangedEventArgs args)
         {
-            if (agrs.PropertyName == m_propertyInfo.Name)
+            if (args.PropertyName == m_propertyInfo.Name)
             {
                 OnPropertyChanged(ValuePropertyName);
                 OnPropertyChanged(nameof(FormattedValue));
             }
-            else if (m_availableValuesPropertyName != null && agrs.PropertyName == m_availableValuesPropertyName)
+            else if (m_availableValuesPropertyName != null && args.PropertyName == m_availableValuesPropertyName)
             {
                 if (UpdateAvailableValuesFromProperty())
                     OnPropertyChanged(nameof(AvailableValues));
