@@ -98,10 +98,9 @@ namespace Common.SettingsUi.ViewModels
                             m_availableValues = availableValuesRangeAttribute.GetValues(m_settings);
                         else if (m_propertyInfo.PropertyType.IsEnum)
                         {
-                            Array values = Enum.GetValues(m_propertyInfo.PropertyType);
                             var entries = new List<object>();
                             m_availableValues = entries;
-                            foreach (object val in values)
+                            foreach (object val in Enum.GetValues(m_propertyInfo.PropertyType))
                                 entries.Add(val);
                         }
                     }
@@ -486,7 +485,7 @@ namespace Common.SettingsUi.ViewModels
             object propValue = m_propertyInfo.GetValue(m_settings, null);
             // Null or empty string reads as zero of the target type, so the editor never shows an
             // empty number.
-            if (propValue == null || propValue as string is string s && string.IsNullOrEmpty(s))
+            if (propValue == null || propValue is string s && string.IsNullOrEmpty(s))
                 return Convert.ChangeType(0, m_type);
             return Convert.ChangeType(propValue, m_type);
         }
@@ -508,7 +507,7 @@ namespace Common.SettingsUi.ViewModels
                     return;
 
                 // Null or empty input stores zero, not null, so dValue always has a value below.
-                decimal? dValue = value == null || (value as string is string s && string.IsNullOrEmpty(s))
+                decimal? dValue = value == null || (value is string s && string.IsNullOrEmpty(s))
                     ? default(decimal)
                     : (decimal)Convert.ChangeType(value, typeof(decimal));
 

@@ -45,8 +45,7 @@ namespace Common.SettingsUi.ViewModels
             }
             else if (m_propertyInfo.PropertyType.IsEnum)
             {
-                Array values2 = Enum.GetValues(m_propertyInfo.PropertyType);
-                foreach (T val in values2)
+                foreach (T val in Enum.GetValues(m_propertyInfo.PropertyType))
                     availableValues.Add(val);
                 if (m_propertyInfo.IsDefined(typeof(ExcludedValuesAttribute), true))
                 {
@@ -123,9 +122,8 @@ namespace Common.SettingsUi.ViewModels
                 // are replaced by the enum members.
                 if (m_propertyInfo.PropertyType.IsEnum)
                 {
-                    Array values2 = Enum.GetValues(m_propertyInfo.PropertyType);
                     m_availableValues = new ObservableCollection<object>();
-                    foreach (T val in values2)
+                    foreach (T val in Enum.GetValues(m_propertyInfo.PropertyType))
                         m_availableValues.Add(val);
                     if (m_propertyInfo.IsDefined(typeof(ExcludedValuesAttribute), true))
                     {
