@@ -418,7 +418,7 @@ namespace Common.SettingsUi.ViewModels
         /// Hides the base Value instead of overriding it, so code reaching this through
         /// BaseSettingViewModel gets the untyped getter and setter.
         /// </summary>
-        public DateTime? Value
+        public new DateTime? Value
         {
             get { return (DateTime?)m_propertyInfo.GetValue(m_settings, null); }
             set
@@ -526,8 +526,9 @@ namespace Common.SettingsUi.ViewModels
                         dValue = Math.Round(dValue.Value / m_step) * m_step;
                     }
 
-                    // Converted to m_type here; for int this truncates any fraction left after
-                    // rounding, and a value outside the int range throws.
+                    // Converted to m_type here; for int any fraction left after rounding goes to
+                    // the nearest integer, halves to the even one, and a value outside the int
+                    // range throws.
                     SetPropertyValue(dValue);
                 }
             }
@@ -572,7 +573,7 @@ namespace Common.SettingsUi.ViewModels
                 throw new ArgumentException("propertyInfo must have a propertyType that is double");
         }
 
-        public double? NumberValue
+        public new double? NumberValue
         {
             get { return (double?)Value; }
             set

@@ -94,7 +94,7 @@ namespace Common.SettingsUi.ViewModels
         /// <summary>
         /// Hides the base field of the same name; AvailableValues is overridden to return this one.
         /// </summary>
-        protected readonly IObservableCollection<object> m_availableValues;
+        protected new readonly IObservableCollection<object> m_availableValues;
         private readonly string m_nullString;
 
         public DynamicSettingViewModel(string propertyName, ISettings propertySource, bool canShowAccessLevels, IList<ResourceManager> resourceManagers = null, IObservableCollection<T> values = null, string nullString = null)
